@@ -1,0 +1,26 @@
+// Engine stand-in: Vector4, a 4D vector (also margins and colours as vectors).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public partial struct Vector4 : IEquatable<Vector4>
+	{
+		public float x, y, z, w;
+
+		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		// Like the engine: equal when closer than 1e-5.
+		public static bool operator ==(Vector4 a, Vector4 b)
+		{
+			float dx = a.x - b.x, dy = a.y - b.y, dz = a.z - b.z, dw = a.w - b.w;
+			return dx * dx + dy * dy + dz * dz + dw * dw < 1e-5f * 1e-5f;
+		}
+		public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
+
+		public bool Equals(Vector4 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
+		public override bool Equals(object other) => other is Vector4 v && Equals(v);
+		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
+		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2}, {3:F2})", x, y, z, w);
+	}
+}
