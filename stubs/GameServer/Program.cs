@@ -12,7 +12,7 @@ namespace GameServer
             var server = new StandInServer();
             var url = server.Start(string.IsNullOrEmpty(port) ? 5080 : int.Parse(port));
             Console.WriteLine("Game servers' stand-in listening at " + url);
-            Console.WriteLine("UNITY_WEB_HOST_MAP=" + server.HostMap);
+            Console.WriteLine("Point the game's hosts here with UNITY_WEB_HOST_MAP=" + server.HostMap("<api host>", "<old api host>"));
             Thread.Sleep(Timeout.Infinite);
         }
     }

@@ -43,8 +43,8 @@ namespace GameServer
         public readonly List<Dictionary<string, string>> SupportRequests = new();
         public IReadOnlyDictionary<string, string> NewsletterSignUps => newsletter;
         public string BaseUrl { get; private set; }
-        /// <summary>UNITY_WEB_HOST_MAP value that points the game's two server hosts here.</summary>
-        public string HostMap => $"airborne.example={BaseUrl};sunsetracer.example={BaseUrl}old";
+        /// <summary>UNITY_WEB_HOST_MAP value that points the API's host and the old API's host here.</summary>
+        public string HostMap(string apiHost, string oldApiHost) => $"{apiHost}={BaseUrl};{oldApiHost}={BaseUrl}old";
 
         public StandInServer()
         {
