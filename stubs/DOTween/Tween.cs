@@ -32,19 +32,14 @@ namespace DG.Tweening
         }
 
         public bool hasLoops => loops == -1 || loops > 1;
-        public int Loops() => loops;
-        public bool IsActive() => active;
+        internal int LoopCount => loops;
+        internal bool Active => active;
 
-        public Tween SetEase(Ease ease) { this.ease = ease; return this; }
-        /// <summary>-1 loops forever; every loop restarts from the start value.</summary>
-        public Tween SetLoops(int loops) { this.loops = loops; return this; }
-        public Tween OnComplete(TweenCallback action) { onComplete = action; return this; }
+        internal void SetEaseNow(Ease value) => ease = value;
+        internal void SetLoopsNow(int value) => loops = value;
+        internal void SetPlaying(bool value) { if (active) playing = value; }
 
-        public void Play() { if (active) playing = true; }
-        public void PlayForward() => Play();
-        public void Pause() { if (active) playing = false; }
-
-        public void Restart(bool includeDelay = true)
+        internal void RestartNow()
         {
             if (!active) return;
             Begin();
@@ -52,16 +47,14 @@ namespace DG.Tweening
             playing = true;
         }
 
-        /// <summary>Back to the start value, paused.</summary>
-        public void Rewind(bool includeDelay = true)
+        internal void RewindNow()
         {
             if (!active) return;
             playing = false;
             if (started) GoToStart();
         }
 
-        /// <summary>Jumps to the end and completes; an endless tween only jumps to the end of its loop.</summary>
-        public void Complete()
+        internal void CompleteNow()
         {
             if (!active) return;
             Begin();
@@ -70,9 +63,9 @@ namespace DG.Tweening
             if (loops >= 0) Finish();
         }
 
-        public void Kill(bool complete = false)
+        internal void KillNow(bool complete)
         {
-            if (complete) Complete();
+            if (complete) CompleteNow();
             active = playing = false;
         }
 
@@ -118,5 +111,28 @@ namespace DG.Tweening
             Ease.InOutQuad => t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t),
             _ => t
         };
+    }
+}
+
+namespace DG.Tweening
+{
+    /// <summary>The controls, as extension methods so that a call on a null tween does nothing.</summary>
+    public static class TweenExtensions
+    {
+        public static int Loops(this Tween t) => t == null ? 0 : t.LoopCount;
+        public static bool IsActive(this Tween t) => t != null && t.Active;
+        public static Tween SetEase(this Tween t, Ease ease) { t?.SetEaseNow(ease); return t; }
+        /// <summary>-1 loops forever; every loop restarts from the start value.</summary>
+        public static Tween SetLoops(this Tween t, int loops) { t?.SetLoopsNow(loops); return t; }
+        public static Tween OnComplete(this Tween t, TweenCallback action) { if (t != null) t.onComplete = action; return t; }
+        public static void Play(this Tween t) => t?.SetPlaying(true);
+        public static void PlayForward(this Tween t) => t?.SetPlaying(true);
+        public static void Pause(this Tween t) => t?.SetPlaying(false);
+        public static void Restart(this Tween t, bool includeDelay = true) => t?.RestartNow();
+        /// <summary>Back to the start value, paused.</summary>
+        public static void Rewind(this Tween t, bool includeDelay = true) => t?.RewindNow();
+        /// <summary>Jumps to the end and completes; an endless tween only jumps to the end of its loop.</summary>
+        public static void Complete(this Tween t) => t?.CompleteNow();
+        public static void Kill(this Tween t, bool complete = false) => t?.KillNow(complete);
     }
 }
