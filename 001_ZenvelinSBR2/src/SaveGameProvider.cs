@@ -78,6 +78,7 @@ namespace Zenvelin.SBR2
 			{
 				_loadedSaveGame = CreateInstance<SaveGame>();
 				_loadedSaveGame.GameVersion = Config.GetGameVersion();
+				_loadedSaveGame.FileName = FileName;
 			}
 		}
 
