@@ -51,7 +51,7 @@ namespace Zenvelin.SBR2
         public void ResetState()
         {
             PayerIsInside = false;
-            if(bikeAndChar == null)
+            if(bikeAndChar != null)
             {
                 bikeAndChar = null;
             }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Zenvelin.Rewind;
 
 namespace Zenvelin.SBR2
 {

@@ -1,4 +1,6 @@
 using UnityEngine;
+using MinoLor;
+using Zenvelin.Rewind;
 
 namespace Zenvelin.SBR2
 {

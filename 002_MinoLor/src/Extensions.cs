@@ -60,6 +60,11 @@ namespace MinoLor
             graphic.color = color;
         }
 
+        public static bool Contains<T>(this T[] array, T value)
+        {
+            return System.Array.IndexOf(array, value) >= 0;
+        }
+
         public static bool IsNullOrEmpty(this string str)
         {
             return string.IsNullOrEmpty(str);

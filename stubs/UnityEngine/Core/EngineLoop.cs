@@ -29,6 +29,7 @@ namespace UnityEngine
             try
             {
                 Time.Advance(deltaTime);
+                AudioSource.AdvancePlayback(deltaTime);
                 foreach (var go in objects.ToArray())
                     if (!go.isDestroyed && go.activeInHierarchy)
                         foreach (var c in go.components.ToArray()) Activate(c);
