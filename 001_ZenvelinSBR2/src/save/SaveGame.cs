@@ -204,7 +204,8 @@ namespace Zenvelin.SBR2
 
 		/// <summary>
 		/// Buys the wanted amount with another resource (gems). Returns the price paid, or -1 when
-		/// it cannot be paid (then nothing changes).
+		/// it cannot be paid (then nothing changes). Ability points (CapabilityPoint) are only paid
+		/// for here: they are not held as a resource, the caller spreads them over the abilities.
 		/// </summary>
 		public int ExchangeResource(ResourceAmount wanted, Resource payWith)
 		{
@@ -216,7 +217,8 @@ namespace Zenvelin.SBR2
 				return -1;
 
 			RemoveResource(payWith, price);
-			AddResource(wanted.Resource, wanted.Amount);
+			if (wanted.Resource != Resource.CapabilityPoint)
+				AddResource(wanted.Resource, wanted.Amount);
 			return price;
 		}
 
