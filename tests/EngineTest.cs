@@ -38,9 +38,10 @@ namespace Tests
             for (float t = 0; t < seconds - dt / 2; t += dt) EngineLoop.Frame(dt);
         }
 
-        protected static void RunUntil(Func<bool> done, int maxFrames = 2000, float dt = 0.02f)
+        /// <summary>Frames run faster than real time; each waits a millisecond so that real I/O (the servers' stand-in) can answer.</summary>
+        protected static void RunUntil(Func<bool> done, int maxFrames = 3000, float dt = 0.02f)
         {
-            for (int i = 0; i < maxFrames && !done(); i++) EngineLoop.Frame(dt);
+            for (int i = 0; i < maxFrames && !done(); i++) { EngineLoop.Frame(dt); System.Threading.Thread.Sleep(1); }
             Assert.True(done(), "condition not reached within the frames given");
         }
     }
