@@ -185,9 +185,6 @@ namespace Zenvelin.SBR2
 
 				if (userAnchorProvider.UserAnchor.IsValid())
 				{
-					// save anchor
-					userAnchorProvider.Persist();
-
 					// load savegame
 					var savegameResponse = await this.Download(ct);
 					if (!savegameResponse.IsSuccess())
@@ -196,6 +193,8 @@ namespace Zenvelin.SBR2
 						userAnchorProvider.UserAnchor.FromString(oldAnchor);
 					}
 
+					// save anchor
+					userAnchorProvider.Persist();
 					return savegameResponse;
 				}
 				else
