@@ -147,7 +147,7 @@ namespace Tests
             Assert.Equal(new[] { SlotCategory.Action0, SlotCategory.Action1, SlotCategory.Action2 }, items.Select(i => (SlotCategory)i.Slot));
             Assert.Equal((ItemQuality.Rare, false), (items[0].Quality, trailer.Music.isPlaying));
 
-            game.StateMachine.State = Game.GameState.Racing;
+            game.StateMachine.State = Zenvelin.SBR2.Game.GameState.Racing;
             EngineLoop.Frame(0.02f);
             Assert.True(trailer.Music.isPlaying && trailer.StartEffects.activeSelf && sparks.isPlaying);
             Assert.Equal(new[] { true, false, false }, Timed());
