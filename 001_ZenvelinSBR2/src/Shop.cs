@@ -413,6 +413,10 @@ namespace Zenvelin.SBR2
 						saveGameProvider.Upload(false, null, "Ability points purchased in shop.");
 					}
 				}
+				else
+				{
+					abilityAmounts.Clear();
+				}
 			}
 
 			return abilityAmounts;
