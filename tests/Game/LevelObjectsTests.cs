@@ -127,7 +127,7 @@ namespace Tests
         [Fact]
         public void TrailerEquipsActionsAndSwapsTimedObjectsAndBiomesWhenRacing()
         {
-            var game = Make<Game>();
+            var game = Make<Zenvelin.SBR2.Game>();
             game.Inventory.AddNewItem(ItemFactory.Instance.CreateItem(Mechanic.Boost, ItemQuality.Rare, 2, 0, 1, false));
             var biomes = Make<BiomeManagerInLevel>();
             biomes.BiomeObjects = Enum.GetValues<BiomeType>().Select(b => new BiomeManagerInLevel.BiomeObject { BiomeType = b, GameObject = new GameObject() }).ToList();
