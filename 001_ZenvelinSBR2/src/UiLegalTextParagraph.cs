@@ -23,7 +23,7 @@ namespace Zenvelin.SBR2
 
 				// Remove the margin that was reserved for the short text element.
 				var margin = TextTf.margin;
-				margin.w = 0;
+				margin.z = 0;
 				TextTf.margin = margin;
 			}
 			else

@@ -34,7 +34,7 @@ namespace Zenvelin.SBR2
 		public List<AbilityData> Abilities;
 		public List<AbilityAmount> Consumeables;
 		/// <summary>
-		/// Unlocked regions as "difficulty_region"; region Regions[0] of difficulty 1 is always open.
+		/// Unlocked regions as "difficulty_region".
 		/// </summary>
 		public List<string> UnlockedRegions;
 		public Inventory Inventory;
@@ -298,7 +298,7 @@ namespace Zenvelin.SBR2
 
 		public bool IsRegionUnlocked(int difficulty, int region)
 		{
-			return (difficulty == 1 && region == UnlockBalance.Regions[0]) || UnlockedRegions.Contains(difficulty + "_" + region);
+			return UnlockedRegions.Contains(difficulty + "_" + region);
 		}
 	}
 }
