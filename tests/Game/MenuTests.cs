@@ -13,9 +13,8 @@ using TabId = Zenvelin.SBR2.UiMainMenuTabBar.TabId;
 namespace Tests.Game
 {
     /// <summary>Z14 Menu, Z15 MenuJournalHolder / MenuJournalScaler.</summary>
-    public class MenuTests : EngineTest
+    public class MenuTests : GameTest
     {
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N"));
         readonly Main main;
         readonly List<bool> games = new List<bool>();
         Menu menu;
@@ -24,16 +23,9 @@ namespace Tests.Game
 
         public MenuTests()
         {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
             SceneManager.BuildScenePaths.Add("Assets/Scenes/InventoryScenery.unity");
             main = Make<Main>();
             EngineLoop.Frame(0.02f);
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         }
 
         static MenuJournalHolder Journal()

@@ -10,32 +10,18 @@ using Zenvelin.SBR2.server;
 namespace Tests.Game
 {
     /// <summary>Jobs Z3 (account anchor) and Z4 (save game provider): the game's Main and "server" object, a run folder and the servers' stand-in per test.</summary>
-    public class SaveGameTests : EngineTest
+    public class SaveGameTests : GameTest
     {
-        readonly string folder = Path.Combine(Path.GetTempPath(), "savegame-tests-" + Guid.NewGuid().ToString("N"));
-        readonly GameServer.StandInServer servers = new GameServer.StandInServer();
         readonly Main main;
         readonly GameObject serverObject;
 
         public SaveGameTests()
         {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
-            servers.Start();
-            Environment.SetEnvironmentVariable("UNITY_WEB_HOST_MAP", servers.HostMap("airborne.example", "sunsetracer.example"));
+            StartServers();
             main = new GameObject("Main").AddComponent<Main>();
             serverObject = new GameObject("Server") { tag = "server" };
             serverObject.AddComponent<ServerAPI>();
             EngineLoop.Frame(0.02f);
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            servers.Stop();
-            ServerAPI.OfflineMode = false;
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            Environment.SetEnvironmentVariable("UNITY_WEB_HOST_MAP", null);
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
         UserAnchor Anchor => main.UserAnchorProvider.UserAnchor;
@@ -51,14 +37,6 @@ namespace Tests.Game
             return task.Result;
         }
 
-        /// <summary>A new account on the servers, as its code "id,key".</summary>
-        static string NewPlayer()
-        {
-            var request = ServerAPI.Instance.PlayerNew(null, null, null);
-            RunUntil(() => request.Finished);
-            var player = request.GetData<PlayerData>();
-            return player.uniqueId + "," + player.playerKey;
-        }
 
         /// <summary>Another device of the account uploads a save with these gems.</summary>
         static void UploadFromOtherDevice(string code, int gems)
@@ -185,7 +163,7 @@ namespace Tests.Game
             save.AddResource(Resource.Coin, 12);
             save.AddToIncrement(3);
             Assert.True(Provider.Persist());
-            Assert.True(File.Exists(Path.Combine(folder, Main.SaveGameFileName)));
+            Assert.True(File.Exists(Path.Combine(DataPath, Main.SaveGameFileName)));
 
             var nextStart = ScriptableObject.CreateInstance<SaveGameProvider>();
             nextStart.FileName = Main.SaveGameFileName;
@@ -199,7 +177,7 @@ namespace Tests.Game
             Assert.NotSame(save, Provider.SaveGame);
             Assert.Equal(0, Provider.SaveGame.GetResource(Resource.Coin));
             Assert.True(Provider.Delete());
-            Assert.False(File.Exists(Path.Combine(folder, Main.SaveGameFileName)));
+            Assert.False(File.Exists(Path.Combine(DataPath, Main.SaveGameFileName)));
             Assert.False(save.DeleteFromDisk(Main.SaveGameFileName));
         }
 

@@ -14,30 +14,17 @@ using Zenvelin.SBR2.server;
 namespace Tests
 {
     /// <summary>Z1 ServerAPI / Server and Z2 OldServerAPI against the servers' stand-in.</summary>
-    public class ServerTests : EngineTest
+    public class ServerTests : GameTest
     {
-        readonly GameServer.StandInServer stand = new GameServer.StandInServer();
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
         readonly GameObject serverObject;
 
         public ServerTests()
         {
-            stand.Start();
-            Environment.SetEnvironmentVariable("UNITY_WEB_HOST_MAP", stand.HostMap("airborne.example", "sunsetracer.example"));
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
+            StartServers();
             serverObject = new GameObject("Server") { tag = "server" };
             serverObject.AddComponent<ServerAPI>();
             serverObject.AddComponent<OldServerAPI>();
             EngineLoop.Frame(0.02f);
-        }
-
-        public override void Dispose()
-        {
-            stand.Stop();
-            Config.OfflineMode = false;
-            Environment.SetEnvironmentVariable("UNITY_WEB_HOST_MAP", null);
-            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
-            base.Dispose();
         }
 
         /// <summary>Sends one call, runs frames until its onComplete had the request, which must be the finished one returned.</summary>
@@ -81,7 +68,7 @@ namespace Tests
             Assert.Equal("Bea", Ok<PlayerData>(c => api.PlayerNameGet(id, null, c)).name);
             Assert.Equal("bea@mail.example", Ok<PlayerData>(c => api.PlayerBackupEmail(id, key, "bea@mail.example", "en", c)).email);
 
-            var message = stand.AddMessage(id, "Welcome");
+            var message = Servers.AddMessage(id, "Welcome");
             Assert.Equal("Welcome", Ok<PlayerMessagesData>(c => api.PlayerMessages(id, key, c)).messages.Single().text);
             Assert.Equal(message, Ok<PlayerMessageData>(c => api.PlayerMessageConsume(id, key, message, c)).uniqueId);
             Assert.Empty(Ok<PlayerMessagesData>(c => api.PlayerMessages(id, key, c)).messages);
@@ -106,9 +93,9 @@ namespace Tests
             Assert.Equal((300, other.uniqueId, ""), (byValue.value, byValue.playerUniqueId, byValue.data));
 
             Assert.NotNull(Ok<SupportNewData>(c => api.SendSupportRequest("bea@mail.example", "Stuck", c)).uniqueId);
-            Assert.Equal("Stuck", stand.SupportRequests.Single()["details"]);
+            Assert.Equal("Stuck", Servers.SupportRequests.Single()["details"]);
             var signUp = Ok<NewsletterNewData>(c => api.NewsletterNew("bea@mail.example", "menu", c)).uniqueId;
-            Assert.Equal(stand.NewsletterSignUps["bea@mail.example"], signUp);
+            Assert.Equal(Servers.NewsletterSignUps["bea@mail.example"], signUp);
 
             var ev = Ok<EventsData>(c => api.Events(c)).events.Single();
             var cohort = Ok<EventCohortIdData>(c => api.EventJoin(ev.uniqueId, id, key, c)).eventCohortUniqueId;
@@ -197,7 +184,7 @@ namespace Tests
             RunUntil(() => results.Count == 4 && logs.Contains("onServerPingResponse success"));
             Assert.Equal(new (bool, int?, string)[] { (true, 1, null), (true, 1, null), (false, null, "Missing parameter: email"), (false, null, "Missing parameter: email") },
                 results.OrderBy(r => !r.Success).ToArray());
-            Assert.Equal(("ann@mail.example", "Stuck"), (stand.SupportRequests.Single()["email"], stand.SupportRequests.Single()["details"]));
+            Assert.Equal(("ann@mail.example", "Stuck"), (Servers.SupportRequests.Single()["email"], Servers.SupportRequests.Single()["details"]));
 
             Environment.SetEnvironmentVariable("UNITY_WEB_HOST_MAP", "sunsetracer.example=" + ClosedPortUrl());
             old.Ping();

@@ -12,27 +12,20 @@ using Zenvelin.SBR2.server;
 namespace Tests.Game
 {
     /// <summary>Jobs Z5-Z7: the shop on the save game of the game's Main, an account on the servers' stand-in.</summary>
-    public class ShopTests : EngineTest
+    public class ShopTests : GameTest
     {
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N"));
-        readonly GameServer.StandInServer servers = new GameServer.StandInServer();
         readonly SaveGameProvider provider;
         readonly SaveGame save;
         readonly CanvasLoadingScreen loadingScreen;
 
         public ShopTests()
         {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
-            servers.Start();
-            Environment.SetEnvironmentVariable("UNITY_WEB_HOST_MAP", servers.HostMap("airborne.example", "sunsetracer.example"));
+            StartServers();
             new GameObject("Main").AddComponent<Main>();
             new GameObject("Server") { tag = "server" }.AddComponent<ServerAPI>();
             loadingScreen = Make<CanvasLoadingScreen>("LoadingScreen", active: false);
             EngineLoop.Frame(0.02f);
-            var playerNew = ServerAPI.Instance.PlayerNew("Rider", null, null);
-            RunUntil(() => playerNew.Finished);
-            var player = playerNew.GetData<PlayerData>();
-            Main.Instance.UserAnchorProvider.UserAnchor.FromString(player.uniqueId + "," + player.playerKey);
+            Main.Instance.UserAnchorProvider.UserAnchor.FromString(NewPlayer("Rider"));
             provider = Main.Instance.SaveGameProvider;
             save = provider.SaveGame;
         }
@@ -40,10 +33,7 @@ namespace Tests.Game
         public override void Dispose()
         {
             StandInStore.PayForTests(false);
-            ServerAPI.OfflineMode = false;
-            servers.Stop();
             EngineLoop.Clear();
-            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
             base.Dispose();
         }
 

@@ -7,18 +7,8 @@ using Xunit;
 namespace Tests.Game
 {
     /// <summary>Z25: the scene's main object starts the game's services, and the code reaches them through Main.Instance.</summary>
-    public class StartTests : EngineTest
+    public class StartTests : GameTest
     {
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
-
-        public StartTests() => Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
-        }
-
         [Fact]
         public void Main_CreatedByTheScene_StartsProvidersSoundAndPurchasing()
         {
@@ -34,7 +24,7 @@ namespace Tests.Game
             var provider = main.SaveGameProvider;
             provider.SaveGame.AddResource(Resource.Coin, 42);
             Assert.True(provider.Persist());
-            Assert.True(File.Exists(Path.Combine(dataPath, provider.FileName)));
+            Assert.True(File.Exists(Path.Combine(DataPath, provider.FileName)));
 
             main.SoundPlayer.Play(Config.AudioEffectCollectCoin, 0.5f, 0f, 1.2f);
             var source = main.GetComponent<AudioSource>();
