@@ -214,7 +214,7 @@ namespace GameServer
                     {
                         var player = Authorized();
                         var recording = new Recording { PlayerUniqueId = player.UniqueId, Label = Need("label"), Type = Number("type"), Value = Number("value"), CohortId = Empty(Text("eventCohortUniqueId")), Data = Need("data") };
-                        var stored = recordings.FirstOrDefault(r => r.PlayerUniqueId == player.UniqueId && r.Label == recording.Label && r.Type == recording.Type && r.CohortId == recording.CohortId);
+                        var stored = FindRecording(player.UniqueId, recording.Label, recording.Type, recording.CohortId);
                         recording.UniqueId = stored?.UniqueId ?? NewId("rec");
                         recordings.Remove(stored);
                         recordings.Add(recording);
@@ -225,7 +225,7 @@ namespace GameServer
                         var player = FindPlayer(Need("uniqueId"));
                         string label = Need("label"), cohortId = Empty(Text("eventCohortUniqueId"));
                         int type = Number("type");
-                        var recording = recordings.FirstOrDefault(r => r.PlayerUniqueId == player.UniqueId && r.Label == label && r.Type == type && r.CohortId == cohortId)
+                        var recording = FindRecording(player.UniqueId, label, type, cohortId)
                             ?? throw new ApiError("recordingNotFound", $"No recording of {label} for {player.UniqueId}.");
                         return Out(recording, true);
                     }
@@ -262,7 +262,7 @@ namespace GameServer
                     {
                         var player = Authorized();
                         var ev = FindEvent();
-                        var cohort = ev.Cohorts.FirstOrDefault(c => c.Players.Contains(player.UniqueId));
+                        var cohort = CohortOf(ev, player.UniqueId);
                         if (cohort.Id == null)
                         {
                             if (ev.Cohorts.Count == 0 || ev.Cohorts[^1].Players.Count >= CohortSize)
@@ -360,9 +360,16 @@ namespace GameServer
             return events.FirstOrDefault(e => e.UniqueId == id) ?? throw new ApiError("eventNotFound", "No event " + id);
         }
 
+        /// <summary>The player's cohort of the event; Id is null when the player has not joined.</summary>
+        static (string Id, List<string> Players) CohortOf(Event ev, string playerUniqueId) => ev.Cohorts.FirstOrDefault(c => c.Players.Contains(playerUniqueId));
+
+        /// <summary>The one recording a player keeps per label, type and cohort; null when there is none.</summary>
+        Recording FindRecording(string playerUniqueId, string label, int type, string cohortId)
+            => recordings.FirstOrDefault(r => r.PlayerUniqueId == playerUniqueId && r.Label == label && r.Type == type && r.CohortId == cohortId);
+
         string Joined(Event ev, string playerUniqueId)
         {
-            return ev.Cohorts.FirstOrDefault(c => c.Players.Contains(playerUniqueId)).Id ?? throw new ApiError("notJoined", $"{playerUniqueId} has not joined {ev.UniqueId}.");
+            return CohortOf(ev, playerUniqueId).Id ?? throw new ApiError("notJoined", $"{playerUniqueId} has not joined {ev.UniqueId}.");
         }
 
         static object Out(Player p, bool withKey) => new { uniqueId = p.UniqueId, playerKey = withKey ? p.PlayerKey : null, name = p.Name, email = p.Email };

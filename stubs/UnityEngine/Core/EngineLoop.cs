@@ -117,7 +117,7 @@ namespace UnityEngine
                 else
                 {
                     Deactivate(c);
-                    foreach (var co in coroutines) if (co.owner == c) co.Stop();
+                    (c as MonoBehaviour)?.StopAllCoroutines();
                 }
             }
         }
@@ -157,7 +157,7 @@ namespace UnityEngine
 
         static void DestroyComponent(Component c)
         {
-            foreach (var co in coroutines) if (co.owner == c) co.Stop();
+            (c as MonoBehaviour)?.StopAllCoroutines();
             if (c.awoken && c is MonoBehaviour) Call(c, "OnDestroy");
             c.isDestroyed = true;
         }
