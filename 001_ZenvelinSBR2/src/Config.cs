@@ -956,7 +956,7 @@ namespace Zenvelin.SBR2
             new List<Mechanic>() { Mechanic.BootsColor               , Mechanic.CoatsColorOrangePurple , Mechanic.GogglesColorOrange, Mechanic.Color1, Mechanic.Color2, Mechanic.Color3, Mechanic.RibbonColorOrange},
             new List<Mechanic>() { Mechanic.GlovesColor              , Mechanic.CoatsColorMintPink     , Mechanic.GogglesColorPurple  , Mechanic.Color1, Mechanic.Color2, Mechanic.Color3, Mechanic.GogglesColorGreen },
             new List<Mechanic>() { Mechanic.RibbonColorPurple        , Mechanic.HelmetColorWinter_mint , Mechanic.Color1, Mechanic.Color2, Mechanic.Color3, Mechanic.GogglesColorPurple},
-            new List<Mechanic>() { Mechanic.SkisColor                , Mechanic.GogglesColorBlackWhite , Mechanic.GogglesColorWhitePurple   , Mechanic.Color2, Mechanic.Color2, Mechanic.Color3, Mechanic.GogglesColorWhiteBlack},
+            new List<Mechanic>() { Mechanic.SkisColor                , Mechanic.GogglesColorBlackWhite , Mechanic.GogglesColorWhitePurple   , Mechanic.Color1, Mechanic.Color2, Mechanic.Color3, Mechanic.GogglesColorWhiteBlack},
             new List<Mechanic>() { Mechanic.GogglesColorCamoBlueWhite, Mechanic.HelmetColorWhite_black, Mechanic.Color1, Mechanic.Color2, Mechanic.Color3, Mechanic.DeskriderColorWhite},
         };
         #endregion

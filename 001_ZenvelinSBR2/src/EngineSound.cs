@@ -328,8 +328,8 @@ namespace Zenvelin.SBR2
 		/// <summary>
 		/// Advances the rise on the active source. A playing ramp clip is followed by the next ramp
 		/// clip once it nearly ends, or by its own loop clip when airborne or slow (below 3). The
-		/// last ramp always moves to its loop. Only RampClip matches are looked up, so loop clips,
-		/// idle and rampdown never advance.
+		/// last ramp always moves to its loop. A ramp's loop clip moves on to the next ramp clip once
+		/// grounded and faster than 3; the last ramp's loop, idle and rampdown never advance.
 		/// </summary>
 		protected void updateRamp()
         {
@@ -341,7 +341,7 @@ namespace Zenvelin.SBR2
 			{
 				for (int i = 0; i < Ramps.Length; i++)
 				{
-					if (Ramps[i].RampClip == tmpCurrentAudioSource.clip)
+					if (Ramps[i].RampClip == tmpCurrentAudioSource.clip || (Ramps[i].RampLoopClip == tmpCurrentAudioSource.clip && i + 1 < Ramps.Length))
 					{
 						playingRampIndex = i;
 						break;
@@ -407,7 +407,7 @@ namespace Zenvelin.SBR2
 		/// <summary>
 		/// Crossfades by fading out the current source and swapping to the other, A or B. The faded
 		/// source's clip is cleared when its fade completes, so updateRamp and pause only see live
-		/// clips. The volume argument is multiplied by MasterVolumeMuted again here.
+		/// clips. The source fades in to the given volume.
 		/// </summary>
 		protected void audioFadeTo(AudioClip clip, float outDuration, float inDuration, bool loop = false, float delay = 0, float pitch = 1, float volume = 1)
 		{
@@ -448,7 +448,7 @@ namespace Zenvelin.SBR2
 			{
 				tmpCurrentAudioSource.Play();
 			}
-			tmpAudioFadeInTween = tmpCurrentAudioSource.DOFade(volume * MasterVolumeMuted, inDuration);
+			tmpAudioFadeInTween = tmpCurrentAudioSource.DOFade(volume, inDuration);
 		}
 
 		protected void audioStop()

@@ -11,9 +11,9 @@ namespace Zenvelin.SBR2
     public class MechanicVisuals
     {
         /// <summary>
-        /// Shared by every getter, keyed by the name without folder prefix, so two getters that
-        /// build the same key share one entry. A failed load stores null, and later calls return
-        /// that cached null without loading again.
+        /// Shared by every getter; each getter's key carries its own prefix or suffix, so item,
+        /// consumable and ability icons of one mechanic stay apart. A failed load stores null, and
+        /// later calls return that cached null without loading again.
         /// </summary>
         protected static Dictionary<string, Sprite> spriteCache = new Dictionary<string, Sprite>();
         /// <summary>
@@ -40,9 +40,6 @@ namespace Zenvelin.SBR2
 
             if (spriteCache.ContainsKey(mechanicStr) == false)
             {
-                // The key is just the mechanic name, the same key GetConsumeableIcon and
-                // GetAbilityIcon use. Whichever folder loads a name first decides the sprite all
-                // three return for it.
                 spriteCache.Add(mechanicStr, Resources.Load<Sprite>("Items/Item" + mechanicStr));
             }
 
@@ -87,11 +84,11 @@ namespace Zenvelin.SBR2
 
         public static Sprite GetConsumeableIcon(Mechanic mechanic)
         {
-            string mechanicStr = Config.MechanicToString(mechanic);
+            string mechanicStr = "Consumeable" + Config.MechanicToString(mechanic);
 
             if (spriteCache.ContainsKey(mechanicStr) == false)
             {
-                spriteCache.Add(mechanicStr, Resources.Load<Sprite>("Consumeables/Consumeable" + mechanicStr));
+                spriteCache.Add(mechanicStr, Resources.Load<Sprite>("Consumeables/" + mechanicStr));
             }
 
             return spriteCache[mechanicStr];
@@ -99,11 +96,11 @@ namespace Zenvelin.SBR2
 
         public static Sprite GetAbilityIcon(Mechanic abilityMechanic)
         {
-            string mechanicStr = Config.MechanicToString(abilityMechanic);
+            string mechanicStr = "Ability" + Config.MechanicToString(abilityMechanic);
 
             if (spriteCache.ContainsKey(mechanicStr) == false)
             {
-                spriteCache.Add(mechanicStr, Resources.Load<Sprite>("Abilities/Ability" + mechanicStr));
+                spriteCache.Add(mechanicStr, Resources.Load<Sprite>("Abilities/" + mechanicStr));
             }
 
             return spriteCache[mechanicStr];
@@ -230,8 +227,8 @@ namespace Zenvelin.SBR2
                 return null;
             }
 
-            // The texture key joins the enum name of the item with the mapped name of the pattern.
-            string itemMechanicStr = itemMechanic.ToString();
+            // The texture key joins the mapped names of the item and the pattern.
+            string itemMechanicStr = Config.MechanicToString(itemMechanic);
             if (itemMechanicStr.IsNullOrEmpty())
             {
                 return null;

@@ -31,7 +31,7 @@ namespace Zenvelin.SBR2
         {
             QualityLevel = newQualityLevel;
 
-            if (MeshRenderers != null)
+            if (UpdateMeshRenderers && MeshRenderers != null)
             {
                 if (MeshRenderers.Count > 0)
                 {

@@ -86,8 +86,8 @@ namespace Zenvelin.SBR2
                     float averageResourceAmountOnResource = remainingResourceAmout / (float)tmpResources.Count;
                     for (int i = 0; i < tmpResources.Count; i++)
                     {
-                        // The Min keeps later pickups from taking more than what remains.
-                        int resourceAmountOnResource = Mathf.Min(remainingResourceAmout, (i % 2 == 0 ? Mathf.CeilToInt(averageResourceAmountOnResource) : Mathf.FloorToInt(averageResourceAmountOnResource)));
+                        // The Min keeps one for each later pickup, so none is left with zero.
+                        int resourceAmountOnResource = Mathf.Min(remainingResourceAmout - (tmpResources.Count - 1 - i), (i % 2 == 0 ? Mathf.CeilToInt(averageResourceAmountOnResource) : Mathf.FloorToInt(averageResourceAmountOnResource)));
                         remainingResourceAmout -= resourceAmountOnResource;
                         tmpResources[i].Init(this.Resource, resourceAmountOnResource);
                         // Unsubscribe before subscribe so repeated Init calls do not add a second

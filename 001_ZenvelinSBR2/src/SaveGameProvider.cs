@@ -26,10 +26,9 @@ namespace Zenvelin.SBR2
 		[SerializeField]
 		protected bool editorLoadFromDisk = true;
 		/// <summary>
-		/// The getter ignores editorLoadFromDisk and always returns true, so the asset branches
-		/// below never run and SaveGameAsset is never used.
+		/// Always true outside the editor; in the editor editorLoadFromDisk decides.
 		/// </summary>
-		public bool LoadFromDisk { get { return true; } }
+		public bool LoadFromDisk { get { return !Application.isEditor || editorLoadFromDisk; } }
 
 		[SerializeField]
 		protected SaveGame SaveGameAsset = null;
@@ -94,7 +93,7 @@ namespace Zenvelin.SBR2
 		{
 			if(LoadFromDisk)
 			{
-				bool state = _loadedSaveGame.DeleteFromDisk(FileName);
+				bool state = SaveGame.DeleteFromDisk(FileName);
 				_loadedSaveGame = null;
 				return state;
 			}

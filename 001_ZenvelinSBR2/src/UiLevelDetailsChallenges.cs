@@ -44,12 +44,13 @@ namespace Zenvelin.SBR2
             bool newlyUnlocked = false;
 
             // Passing true includes inactive entries, so an entry hidden by an earlier call with
-            // fewer challenges is still found. Nothing here sets it active again.
+            // fewer challenges is still found and shown again.
             var entries = GetComponentsInChildren<UiLevelChallengeEntry>(true);
             for (int i = 0; i < entries.Length; i++)
             {
                 if (i < challengeConfigs.Count)
                 {
+                    entries[i].gameObject.SetActive(true);
                     // Animate new unlock
                     bool newUnlock =    RuntimeDataProvider.Data.NeedsToShowChallengeCompletedInLevelDetails &&
                                         RuntimeDataProvider.Data.RaceResult.CompletedNewChallenge != null &&

@@ -14,10 +14,9 @@ namespace Zenvelin.SBR2
 		[SerializeField]
 		protected bool editorLoadFromDisk = true;
 		/// <summary>
-		/// Always true regardless of editorLoadFromDisk, so UserAnchorAsset is never returned by
-		/// the getter.
+		/// Always true outside the editor; in the editor editorLoadFromDisk decides.
 		/// </summary>
-		public bool LoadFromDisk { get { return true; } }
+		public bool LoadFromDisk { get { return !Application.isEditor || editorLoadFromDisk; } }
 
 		[SerializeField]
 		protected UserAnchor UserAnchorAsset = null;

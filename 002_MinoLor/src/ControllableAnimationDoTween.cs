@@ -92,6 +92,8 @@ namespace MinoLor
             {
                 state = ControllableAnimation.State.Complete;
                 onComplete?.Invoke();
+                // The listeners ran above; the tween's own completion must not run them again.
+                Tween.onComplete -= onCompleteInternal;
                 Tween.Complete();
             }
             else

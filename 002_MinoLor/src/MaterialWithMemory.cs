@@ -66,6 +66,8 @@ namespace MinoLor
 			if (Material != null)
 			{
 				// Copying the material means later edits to Material do not reach Memory.
+				if (Memory != null)
+					UnityEngine.Object.Destroy(Memory);
 				Memory = new Material(Material);
 				return true;
 			}
@@ -80,6 +82,8 @@ namespace MinoLor
 		/// </summary>
 		public void Clear()
 		{
+			if (Memory != null)
+				UnityEngine.Object.Destroy(Memory);
 			Memory = null;
 			Material = null;
 		}

@@ -129,7 +129,7 @@ namespace MinoLor
 					Array.Resize(ref pool, pool.Length - 1);
 					return last;
 				}
-				else if(attempts == 1)
+				else if(attempts == 0)
 				{
 					for (int i = 0; i < pool.Length; i++)
 					{

@@ -220,6 +220,9 @@ namespace Tests
             changer.ChangeQualityLevel(4);
             Assert.Equal(new[] { true, false, false }, Active(targets));
             Assert.Same(high, mesh.sharedMaterial);
+            updater.UpdateMeshRenderers = false;
+            changer.ChangeQualityLevel(0);
+            Assert.Same(high, mesh.sharedMaterial);
 
             Assert.Same(low, updater.QualityMaterial.GetMaterial(0));
             Assert.Same(high, new QualityMaterial { High = high }.GetMaterial(1));

@@ -71,9 +71,9 @@ namespace Tests.Game
         [Fact]
         public void Icons_PathsSharedKeysAndPatternsOnly()
         {
-            // the plain mechanic name is one key for item, consumeable and ability icons: the first load decides
+            // item, consumeable and ability icons of one mechanic are kept apart
             Assert.Equal("Abilities/AbilityGlider", MV.GetAbilityIcon(Mechanic.Glider).name);
-            Assert.Same(MV.GetAbilityIcon(Mechanic.Glider), MV.GetItemIcon(Mechanic.Glider));
+            Assert.Equal(("Items/ItemGlider", "Consumeables/ConsumeableGlider"), (MV.GetItemIcon(Mechanic.Glider).name, MV.GetConsumeableIcon(Mechanic.Glider).name));
             Assert.Equal("Consumeables/ConsumeableSizeSmall", MV.GetConsumeableIcon(Mechanic.SizeSmall).name);
             Assert.Equal("Items/ItemColor2Color", MV.GetItemColorIcon(Mechanic.Color2).name);
             Assert.NotSame(MV.GetItemIcon(Mechanic.Color2), MV.GetItemColorIcon(Mechanic.Color2));

@@ -142,12 +142,13 @@ namespace Tests
         public void OfflineModeSendsNothing()
         {
             Config.OfflineMode = true;
-            bool completed = false;
-            var ping = ServerAPI.Instance.UpdateIsOnline(_ => completed = true);
+            bool? answer = null;
+            var ping = ServerAPI.Instance.UpdateIsOnline(a => answer = a);
             Assert.True(ping.Finished);
+            Assert.Equal(false, answer);
             Run(0.5f);
             Assert.Null(ping.Response);
-            Assert.False(completed || ServerAPI.IsOnline);
+            Assert.False(ServerAPI.IsOnline);
         }
 
         [Fact]
@@ -161,6 +162,10 @@ namespace Tests
             Assert.Equal(("savegameSetFailed", "playerRecordingNewFailed"), (saveSet.Response.Error, recordingSet.Response.Error));
             Assert.False(saveSet.IsSuccess() || recordingSet.IsSuccess());
             Assert.Equal("", Ok<SaveGameGetData>(c => api.SaveGameGet(player.uniqueId, player.playerKey, c)).data);
+            // Without a callback the local error response still ends the request.
+            var server = new Server();
+            Assert.Equal(("savegameSetFailed", "playerRecordingNewFailed"), (server.SaveGameSet(api, player.uniqueId, player.playerKey, false, null).Response.Error,
+                server.PlayerRecordingSet(api, player.uniqueId, player.playerKey, null, null).Response.Error));
 
             var wrongKey = Call(c => api.PlayerNameSet(player.uniqueId, "not-the-key", "Eve", c));
             Assert.False(wrongKey.IsSuccess());

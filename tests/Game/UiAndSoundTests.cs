@@ -127,6 +127,9 @@ namespace Tests.Game
             panel.SetData(null, new LevelConfig(1, 1, 8), new LevelData { Difficulty = 1, Region = 1, Level = 8 });
             Assert.DoesNotContain(entries, e => e.gameObject.activeSelf);
             Assert.Equal(("Completed 0 of 0", false), (panel.CompletedChallengesTf.text, panel.MedalImg.gameObject.activeSelf));
+            // Refilled for a level with challenges, the hidden entries show again.
+            panel.SetData(null, level, data);
+            Assert.Equal(new[] { true, true, true, false }, entries.Select(e => e.gameObject.activeSelf));
 
         }
 
@@ -254,6 +257,12 @@ namespace Tests.Game
                 var source = Engine();
                 Assert.Equal((clip, clip.StartsWith("Loop")), (source.clip.name, source.loop));
             }
+            // A loop moves on to the next ramp once grounded and faster than 3.
+            Step(false, 2);
+            Step(true, 2);
+            Step(true, 2, frames: 50);
+            Step(true, 5);
+            Assert.Equal("Ramp1", Engine().clip.name);
         }
 
         [Fact]

@@ -193,6 +193,14 @@ namespace Tests.MinoLor
             Run(0.5f);
             Near(1f, target.localPosition.x);
 
+            int completions = 0;
+            var completed = new ControllableAnimationDoTween(target.DOLocalMove(new Vector3(2, 0, 0), 1f));
+            completed.AddOnCompleteListener(() => completions++);
+            completed.Play();
+            Run(0.5f);
+            completed.Kill(rewind: false, complete: true);
+            Assert.Equal((1, true), (completions, completed.IsComplete()));
+
             var loop = new ControllableAnimationDoTween(target.DOLocalRotate(new Vector3(0, 0, 360), 1f, RotateMode.LocalAxisAdd).SetLoops(-1));
             loop.Play();
             Assert.True(loop.IsInfinite() && loop.WaitToFinish(CancellationToken.None).IsCompleted);

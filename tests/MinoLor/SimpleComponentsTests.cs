@@ -138,6 +138,8 @@ namespace Tests.MinoLor
             Assert.Equal(9, options.GetNext(2, -1, 9));
             Assert.Equal(-1, options.GetNext(3, -1, 9));
             Assert.Equal(2, options.GetPoolSize());
+            // One attempt still finds the allowed value when it is not the last in the pool.
+            Assert.All(Enumerable.Range(0, 10), _ => Assert.Equal(9, new PseudoRandomPool(new[] { 9, 1 }, new[] { 7, 9 }).GetNext(1, -1, 9)));
         }
 
         [Fact]

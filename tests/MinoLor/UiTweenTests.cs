@@ -136,6 +136,14 @@ namespace Tests.MinoLor
             Near(Vector3.zero, scale.transform.localScale, 0.0001f);
             scale.Out();
             Assert.Equal(new[] { "in", "in", "out", "out" }, log);
+            // In right after Out, still at the In scale: the Out tween stops.
+            scale.In();
+            Run(0.6f);
+            scale.Out();
+            scale.In();
+            Run(0.3f);
+            Near(Vector3.one * 3, scale.transform.localScale, 0.0001f);
+            Assert.Equal(new[] { "in", "in", "out", "out", "in", "in" }, log);
         }
 
         [Fact]

@@ -145,7 +145,7 @@ namespace Zenvelin.SBR2.server
                 // request see it completed with this result.
                 request.Finished = true;
                 request.Response = response;
-                callback(request, response);
+                callback?.Invoke(request, response);
             }
 
             return request;
@@ -178,7 +178,7 @@ namespace Zenvelin.SBR2.server
                 response.Data = null;
                 request.Finished = true;
                 request.Response = response;
-                callback(request, response);
+                callback?.Invoke(request, response);
             }
 
             return request;

@@ -78,10 +78,11 @@ namespace Zenvelin.SBR2.server
         public Request UpdateIsOnline(System.Action<bool> onComplete = null, int timeoutInSec = 5)
         {
             // In offline mode nothing is sent. The returned ping request is already Finished, and
-            // onComplete is not invoked.
+            // onComplete gets false at once.
             if (OfflineMode)
             {
                 IsOnline = false;
+                onComplete?.Invoke(IsOnline);
                 return new PingRequest(null, null, null, Config.GetGameVersion()) { Finished = true };
             }
 

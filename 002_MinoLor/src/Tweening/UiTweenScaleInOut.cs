@@ -63,11 +63,12 @@ namespace MinoLor.Tweening
         {
             if (Target != null)
             {
+                UtilsDoTween.KillIfActive(inTween, outTween);
+
                 // The squared threshold 0.000001 means a distance of 0.001. Within that of
                 // InScale, no tween is made and completion runs at once.
                 if (Vector3.SqrMagnitude(Target.localScale - InScale) > 0.000001f)
                 {
-                    UtilsDoTween.KillIfActive(inTween, outTween);
                     inTween = Target.DOScale(InScale, durationOverride < 0 ? InDuration : durationOverride);
                     inAnimation.Tween = inTween;
                     inTween.SetEase(InEase);
@@ -110,7 +111,7 @@ namespace MinoLor.Tweening
         {
             if (Target != null)
             {
-                // Unlike In, running tweens are stopped even when no new scale tween is needed.
+                // As in In, running tweens are stopped even when no new scale tween is needed.
                 UtilsDoTween.KillIfActive(inTween, outTween);
 
                 // Only Scale if the target is not close to the target scale.
